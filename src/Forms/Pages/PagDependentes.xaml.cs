@@ -49,6 +49,7 @@ namespace Associado.EvroVan.Forms.Pages
 
                     switch (acao)
                     {
+                        case AcoesDependente.editarDependente:
                         case AcoesDependente.CarteiraVirtual:
                             PagCarteiraVirtual pagCarteiraVirtual = new PagCarteiraVirtual(dependente.id, dependente.cpf);
                             await Navigation.PushAsync(pagCarteiraVirtual);

@@ -3,11 +3,6 @@ using Associado.EvroVan.Forms.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
-using Associado.EvroVan.Forms.ViewModel;
-using Associado.EvroVan.Forms.Helpers;
-using Associado.EvroVan.Forms.Models.Image;
-using Associado.EvroVan.Forms.Models;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace Associado.EvroVan.Forms.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]

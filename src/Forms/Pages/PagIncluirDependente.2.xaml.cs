@@ -1,7 +1,5 @@
 using S4EMobile.Core.Behaviors;
 using S4EMobile.Core.Controls;
-using S4EMobile.Planos.Associado.Model;
-using S4EMobile.Planos.Associado.ViewModel;
 using System;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
@@ -9,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Associado.EvroVan.Forms.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagIncluirDependente : ContentPage
     {
         private S4EImageEntry nome;
@@ -23,11 +20,6 @@ namespace Associado.EvroVan.Forms.Pages
         private S4EImageEntry cns;
         private S4EImageEntry plano;
         private S4EImageEntry proximoPagamento;
-
-        public PagIncluirDependente()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the form in code: twelve Auto rows, row 0 empty, rows 1–10 fields, row 11 the
@@ -176,25 +168,5 @@ namespace Associado.EvroVan.Forms.Pages
             grade.Children.Add(layout);
             return layout;
         }
-
-        private void cpf_Unfocus(object sender, EventArgs e) => CPFValida(cpf, confirmaCPF);   
-
-        private void ProcurarSexo_Tapped(object sender, EventArgs e) => TapBuscarSexo_Tapped(nome);
-
-        private void ProcurarParentesco_Tapped(object sender, EventArgs e) => TapBuscarParentesco_Tapped(nome);
-
-        public void ProcurarNaturalidade_Tapped(object sender, EventArgs e) => TapBuscarNaturalidade_Tapped(nome);
-
-        public void ProcurarUF_Tapped(object sender, EventArgs e) => TapBuscarUF_Tapped(nome);
-
-        /// <summary>
-        /// The button runs Salvar here and also executes the bound Procurar command, so one tap may
-        /// trigger both.
-        /// </summary>
-        private void Button_Clicked(object sender, EventArgs e) => Salvar(this);
-
-        private void proximoPagamento_Unfocused(object sender, FocusEventArgs e) => ValidarData(proximoPagamento);
-
-        private void CPF_Unfocused(object sender, FocusEventArgs e) => CPFValida(cpf, confirmaCPF);
     }
 }

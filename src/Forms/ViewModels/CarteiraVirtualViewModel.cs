@@ -121,20 +121,20 @@ namespace Associado.EvroVan.Forms.ViewModels
 
                 dados.Add(new
                 {
-                    Imagem = "carteira_frente",
+                    Source = "carteira_frente",
                     Conteudo = _imageCount++,
-                    titulo = "",
-                    auto = true,
-                    isReverse = false
+                    Title = "",
+                    Frente = true,
+                    Verso = false
                 });
 
                 dados.Add(new
                 {
-                    Imagem = "carteira_verso",
+                    Source = "carteira_verso",
                     Conteudo = _imageCount--,
-                    titulo = Carteira,
-                    auto = false,
-                    isReverse = true
+                    Title = Carteira,
+                    Frente = false,
+                    Verso = true
                 });
 
                 Items = dados;

@@ -86,6 +86,8 @@ namespace Associado.EvroVan.Forms.ViewModels
 
                     Itens = new ObservableCollection<Dependente>(dependentes);
                 }
+                else
+                    base.OnCarregarItens();
             }
             catch (Exception erro)
             {

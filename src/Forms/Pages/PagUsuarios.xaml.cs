@@ -1,7 +1,7 @@
 using System;
 using Associado.EvroVan.Forms.ViewModels;
-using OBROVANMobile.Associado.Pages;
-using OBROVANMobile.Core.Models;
+using S4EMobile.Associado.Pages;
+using S4EMobile.Core.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
