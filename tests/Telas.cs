@@ -70,8 +70,8 @@ namespace Associado.EvroVan.Tests
             var limite = DateTime.Now.AddSeconds(20);
             while (!condicao())
             {
-                Assert.True(DateTime.Now < limite, "a tela não chegou ao estado esperado");
-                Thread.Sleep(20);
+                Assert.True(DateTime.Now < limite, "a tela não chegou ao estado esperado; alertas: " + string.Join(" | ", Telefone.Alertas));
+                Telefone.Processar(TimeSpan.FromMilliseconds(20));
             }
         }
 

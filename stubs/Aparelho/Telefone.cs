@@ -28,6 +28,8 @@ namespace Aparelho
 
         private static readonly object assinante = new object();
         private static bool iniciado;
+        private static readonly ThreadPrincipal principal = new ThreadPrincipal();
+        private static int threadPrincipal;
 
         /// <summary>
         /// What the launcher does: starts the platform, creates the app, points its service
@@ -37,6 +39,8 @@ namespace Aparelho
         {
             if (!iniciado)
                 Iniciar();
+            threadPrincipal = Environment.CurrentManagedThreadId;
+            SynchronizationContext.SetSynchronizationContext(principal);
             var app = criar();
             var api = Environment.GetEnvironmentVariable("API_URL");
             if (!string.IsNullOrEmpty(api))
@@ -85,6 +89,22 @@ namespace Aparelho
                 Renderizar(filho);
         }
 
+        /// <summary>
+        /// The main thread's loop, on the thread that opened the app: runs the next work posted to
+        /// it (an await's continuation, BeginInvokeOnMainThread), waiting up to the given time.
+        /// </summary>
+        public static void Processar(TimeSpan espera)
+        {
+            if (principal.Fila.TryTake(out var trabalho, espera))
+                trabalho.Item1(trabalho.Item2);
+        }
+
+        private class ThreadPrincipal : SynchronizationContext
+        {
+            public readonly BlockingCollection<(SendOrPostCallback, object)> Fila = new BlockingCollection<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) => Fila.Add((d, state));
+        }
+
         /// <summary>The page on screen: the top popup, else the current page of the main page.</summary>
         public static Page PaginaAtual
         {
@@ -107,17 +127,17 @@ namespace Aparelho
         private class Relogio : Ticker
         {
             private Timer timer;
-            protected override void EnableTimer() => timer = new Timer(_ => SendSignals(), null, 0, 16);
+            protected override void EnableTimer() => timer = new Timer(_ => Device.BeginInvokeOnMainThread(() => SendSignals()), null, 0, 16);
             protected override void DisableTimer() => timer?.Dispose();
         }
 
         private class Servicos : IPlatformServices
         {
-            public bool IsInvokeRequired => false;
+            public bool IsInvokeRequired => Environment.CurrentManagedThreadId != threadPrincipal;
             public string RuntimePlatform => Device.Android;
             public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-            public void BeginInvokeOnMainThread(Action action) => action();
+            public void BeginInvokeOnMainThread(Action action) => principal.Post(_ => action(), null);
             public Ticker CreateTicker() => new Relogio();
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public string GetHash(string input) => GetMD5Hash(input);
@@ -140,7 +160,7 @@ namespace Aparelho
             public void StartTimer(TimeSpan interval, Func<bool> callback)
             {
                 Timer timer = null;
-                timer = new Timer(_ => { if (!callback()) timer.Dispose(); }, null, interval, interval);
+                timer = new Timer(_ => Device.BeginInvokeOnMainThread(() => { if (!callback()) timer.Dispose(); }), null, interval, interval);
             }
         }
     }

@@ -21,6 +21,10 @@ namespace S4EMobile.Associado.Apis
 
         protected static async Task<T> Enviar<T>(HttpMethod metodo, string endereco, object corpo = null)
         {
+            // As over the phone's network, the answer is never taken up within the UI event that asked
+            // for it: a page that navigates after loading (edit mode of the beneficiaries page) is on
+            // the navigation stack by then, even when the service answers at once.
+            await Task.Yield();
             var requisicao = new HttpRequestMessage(metodo, endereco);
             if (BaseApp.usuarioLogado != null)
                 requisicao.Headers.Add("Token", BaseApp.usuarioLogado.tokenSessao);
