@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Sockets;
-using System.Threading;
 using Aparelho;
 using Rg.Plugins.Popup.Services;
 using S4EMobile.Associado.Pages;
