@@ -37,7 +37,6 @@ namespace Associado.EvroVan.Tests
                 raiz = raiz.Parent;
             var dll = Path.Combine(raiz.FullName, "stubs/Servidor/bin", testes.Parent.Name, "net10.0/Servidor.dll");
             processo = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls {Url}") { RedirectStandardOutput = true });
-            processo.OutputDataReceived += (s, e) => { };
             processo.BeginOutputReadLine();
             using var cliente = new HttpClient();
             Telas.Esperar(() => { try { cliente.GetAsync(Url + "/v2/api/Ufs").Wait(); return true; } catch { return false; } });

@@ -30,12 +30,17 @@ namespace Associado.EvroVan.Tests
 
         private static Entry Campo(Page formulario, string rotulo) => (Entry)Linha(formulario, rotulo).Children[1];
 
+        private static void TocarLinha(Page formulario, string rotulo)
+        {
+            var linha = Linha(formulario, rotulo);
+            ((TapGestureRecognizer)linha.GestureRecognizers[0]).SendTapped(linha);
+        }
+
         /// <summary>Taps a picker row and answers its action sheet with the user's choice.</summary>
         private static void Selecionar(Page formulario, string rotulo, string escolha)
         {
             Telefone.Escolhas.Enqueue(escolha);
-            var linha = Linha(formulario, rotulo);
-            ((TapGestureRecognizer)linha.GestureRecognizers[0]).SendTapped(linha);
+            TocarLinha(formulario, rotulo);
             Esperar(() => Campo(formulario, rotulo).Text == escolha);
         }
 
@@ -97,8 +102,7 @@ namespace Associado.EvroVan.Tests
             Selecionar(formulario, "PARENTESCO:", "Filho(a)");
             Concluir("Por favor, Informe o sexo!");
             Selecionar(formulario, "SEXO:", "Masculino");
-            var naturalidade = Linha(formulario, "NATURALIDADE:");
-            ((TapGestureRecognizer)naturalidade.GestureRecognizers[0]).SendTapped(naturalidade);
+            TocarLinha(formulario, "NATURALIDADE:");
             Alerta("Por favor, Informe a Uf!");
             Selecionar(formulario, "UF:", "RJ");
             Concluir("Por favor, Informe a naturalidade!");
