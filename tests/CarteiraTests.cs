@@ -41,6 +41,10 @@ namespace Associado.EvroVan.Tests
             foreach (var dado in new[] { "Bruno Souza", "Transportes Avenida Ltda", "1002", "EVROVAN ENFERMARIA", "987.654.321-00",
                 "01/10/2026", "20/07/2005", "700000000000002", "Grupo de municípios" })
                 Assert.Contains(dado, verso);
+
+            // Panning back returns to the front.
+            pagina.carteiraVirtualViewModel.PanPositionChangedCommand.Execute("False");
+            Assert.Equal("carteira_frente", ((FileImageSource)Todos<Image>(cubo).First().Source).File);
         }
 
         [Fact]

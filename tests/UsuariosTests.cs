@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Aparelho;
 using Associado.EvroVan.Forms.Pages;
@@ -89,6 +90,9 @@ namespace Associado.EvroVan.Tests
         {
             Entrar(servidor, "12345678909", "ana123");
             Menu("Incluir / Editar Dependente");
+            // A device whose date separator is not a slash.
+            var cultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var formulario = NovoDependente(Esperar<PagUsuarios>());
             void Concluir(string alerta)
             {
@@ -123,9 +127,13 @@ namespace Associado.EvroVan.Tests
             Campo(formulario, "PRÓXIMO PAGAMENTO:").Text = "132027";
             SairDoCampo(Campo(formulario, "PRÓXIMO PAGAMENTO:"));
             Alerta("Data do próximo pagamento invalida!");
+            Telefone.Alertas.Clear();
+            Campo(formulario, "PRÓXIMO PAGAMENTO:").Text = "132027";
+            Concluir("Data do próximo pagamento invalida!");
             Campo(formulario, "PRÓXIMO PAGAMENTO:").Text = "012027";
             Concluir("CPF já cadastrado.");
             Assert.Same(formulario, Atual);
+            CultureInfo.CurrentCulture = cultura;
         }
 
         [Fact]

@@ -56,7 +56,7 @@ namespace Associado.EvroVan.Forms.Pages
 
             // Formatting and re-parsing today's date drops the time of day, so the signature date
             // is midnight of the current day.
-            dataAssinatura = DateTime.ParseExact(dataAssinatura.ToString("dd/MM/yyyy"), "dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR"));
+            dataAssinatura = DateTime.ParseExact(dataAssinatura.ToString("dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR")), "dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR"));
 
             // The checks run in screen order and stop at the first failure, which shows one alert
             // and moves focus to that field.
@@ -134,8 +134,14 @@ namespace Associado.EvroVan.Forms.Pages
 
             // Prepending "01/" turns the month/year text into a full date, so "03/2025" parses as
             // 1 March 2025. This repeats the check in proximoPagamento_Unfocused, which clears bad
-            // input on blur, but a bad value typed without leaving the field will throw here.
-            DateTime dataPagamento = DateTime.ParseExact("01/" + this.proximoPagamento.Text, "dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR"));
+            // input on blur, so a bad value typed without leaving the field is caught here too.
+            if (!DateTime.TryParseExact("01/" + this.proximoPagamento.Text, "dd/MM/yyyy", CultureInfo.CreateSpecificCulture("pt-BR"), DateTimeStyles.None, out DateTime dataPagamento))
+            {
+                this.proximoPagamento.Text = string.Empty;
+                DisplayAlert("Atenção", "Data do próximo pagamento invalida!", "OK");
+                proximoPagamento.Focus();
+                return;
+            }
 
             // Contract number and associate code both come from the logged-in user's code. The
             // nulls checked above guard each FirstOrDefault().Id, but Sexo is not checked here.

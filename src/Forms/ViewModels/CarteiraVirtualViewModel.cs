@@ -69,9 +69,8 @@ namespace Associado.EvroVan.Forms.ViewModels
                 // moves back; any other text throws FormatException.
                 var tmp = CurrentIndex + (bool.Parse(v.ToString()) ? 1 : -1);
 
-                // The new index must lie strictly between 0 and Count: index 0 is never reached by
-                // swiping, and with two items only index 1 is valid.
-                if (tmp <= 0 || tmp >= Items.Count) return;
+                // The new index must lie within the items: from 0 up to Count - 1.
+                if (tmp < 0 || tmp >= Items.Count) return;
 
                 CurrentIndex = tmp;
             });
