@@ -1,9 +1,7 @@
 using S4EMobile.Core.Behaviors;
 using S4EMobile.Core.Controls;
 using System;
-using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace Associado.EvroVan.Forms.Pages
 {
