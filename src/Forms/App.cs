@@ -1,7 +1,6 @@
 using S4EMobile.Core.Configuracao;
 using S4EMobile.Associado.Pages;
 using System.Linq;
-using S4EMobile.Core;
 using Associado.EvroVan.Forms.Pages;
 
 namespace Associado.EvroVan.Forms

@@ -1,7 +1,5 @@
-using System;
 using System.Threading.Tasks;
 using Associado.EvroVan.Forms.ViewModels;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

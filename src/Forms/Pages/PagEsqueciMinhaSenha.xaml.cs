@@ -2,7 +2,6 @@ using Rg.Plugins.Popup.Pages;
 using Associado.EvroVan.Forms.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Rg.Plugins.Popup.Services;
 
 namespace Associado.EvroVan.Forms.Pages {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Globalization;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using S4EMobile.Core;
 using S4EMobile.Core.Models;
 
 namespace Associado.EvroVan.Forms.Pages

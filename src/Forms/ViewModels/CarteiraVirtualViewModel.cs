@@ -1,7 +1,6 @@
 using Associado.EvroVan.Forms.Model;
 using S4EMobile.Associado.Apis;
 using S4EMobile.Associado.ViewModels;
-using S4EMobile.Core;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Associado.EvroVan.Forms.Pages;
 using S4EMobile.Associado.Pages;
 using S4EMobile.Associado.Apis;
 using System;
