@@ -92,19 +92,19 @@ namespace Associado.EvroVan.Forms.ViewModels
 
                 // Company and holder name come from the first holder record whose dependents
                 // include idDependente; both are null if none matches.
-                var Empresa = (response.dados.Where(x => x.dependentes.Select(y => y.codigoDependente).Contains(idDependente)).Select(j => j.nomeFantasiaDaEmpresa).FirstOrDefault());
-                var Titular = (response.dados.Where(x => x.dependentes.Select(y => y.codigoDependente).Contains(idDependente)).Select(j => j.nome).FirstOrDefault());
+                var empresa = response.dados.Where(x => x.dependentes.Select(y => y.codigoDependente).Contains(idDependente)).Select(j => j.nomeFantasiaDaEmpresa).FirstOrDefault();
+                var titular = response.dados.Where(x => x.dependentes.Select(y => y.codigoDependente).Contains(idDependente)).Select(j => j.nome).FirstOrDefault();
 
                 // If no dependent matches, Carteira becomes null and both card faces are still
                 // added.
-                var cartera = response.dados.SelectMany(x => x.dependentes).Where(x => x.codigoDependente == idDependente)
+                Carteira = response.dados.SelectMany(x => x.dependentes).Where(x => x.codigoDependente == idDependente)
                     .Select(y => new Carteira()
                     {
                         Nome = y.nomeDependente,
                         DataNascimento = y.dataNascimento?.ToString("dd/MM/yyyy"),
                         Matricula = y.numeroCarteira,
-                        Empresa = Empresa,
-                        NomeTitular = Titular,
+                        Empresa = empresa,
+                        NomeTitular = titular,
                         Adesao = y.dataAssinaturaContrato.ToString("dd/MM/yyyy"),
                         Plano = y.NomeANS,
                         CNS = y.numeroCns,
@@ -112,8 +112,6 @@ namespace Associado.EvroVan.Forms.ViewModels
                         CPF = y.numeroCpfDependente,
                         Abrangencia = y.abrangencia
                     }).FirstOrDefault();
-
-                Carteira = cartera;
 
                 ObservableCollection<object> dados = new ObservableCollection<object>();
 

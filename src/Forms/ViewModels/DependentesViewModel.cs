@@ -36,8 +36,8 @@ namespace Associado.EvroVan.Forms.ViewModels
 
                     // Throws if codigoGrauParentesco has no value. A user whose code is not 1 and
                     // who is not a responsible party sees only their own card.
-                    if (((S4EMobile.Planos.Associado.BaseApp.usuarioLogado.codigoGrauParentesco.Value != 1) &&
-                        !responsavel))
+                    if (S4EMobile.Planos.Associado.BaseApp.usuarioLogado.codigoGrauParentesco.Value != 1 &&
+                        !responsavel)
                     {
 
                         var paginaDetalheDependente = new Pages.PagCarteiraVirtual(
@@ -51,7 +51,7 @@ namespace Associado.EvroVan.Forms.ViewModels
                     var dependentes = await new APIAutenticacao().recuperarDependentes();
 
                     // With no dependents, the logged-in user's own card is shown.
-                    if ((dependentes.Count.Equals(0)))
+                    if (dependentes.Count.Equals(0))
                     {
 
                         var paginaDetalheDependente = new Pages.PagCarteiraVirtual(
